@@ -81,6 +81,19 @@ namespace BriroNo
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(26)]
         public virtual extern void selectiveManualPollCancel();
+        public virtual extern event _IDataLoggerEvents_onClockCompleteEventHandler onClockComplete;
+        public virtual extern event _IDataLoggerEvents_onLoggerConnectFailureEventHandler onLoggerConnectFailure;
+        public virtual extern event _IDataLoggerEvents_onLoggerConnectStartedEventHandler onLoggerConnectStarted;
+        public virtual extern event _IDataLoggerEvents_onProgramReceiveCompleteEventHandler onProgramReceiveComplete;
+        public virtual extern event _IDataLoggerEvents_onProgramReceiveProgressEventHandler onProgramReceiveProgress;
+        public virtual extern event _IDataLoggerEvents_onProgramSendCompleteEventHandler onProgramSendComplete;
+        public virtual extern event _IDataLoggerEvents_onProgramSendProgressEventHandler onProgramSendProgress;
+        public virtual extern event _IDataLoggerEvents_onServerConnectFailureEventHandler onServerConnectFailure;
+        public virtual extern event _IDataLoggerEvents_onServerConnectStartedEventHandler onServerConnectStarted;
+        public virtual extern event _IDataLoggerEvents_onProgramSentEventHandler onProgramSent;
+        public virtual extern event _IDataLoggerEvents_onProgramCompiledEventHandler onProgramCompiled;
+        public virtual extern event _IDataLoggerEvents_onManualPollCompleteEventHandler onManualPollComplete;
+        public virtual extern event _IDataLoggerEvents_onSelectiveManualPollCompleteEventHandler onSelectiveManualPollComplete;
     }
 
     /// <summary>
@@ -383,6 +396,39 @@ namespace BriroNo
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(15)]
         void onSelectiveManualPollComplete(bool successful, selective_manual_poll_outcome_type response_code);
+    }
+
+    /// <summary>
+    /// The coclass interface: new DataLogger() creates DataLoggerClass.
+    /// </summary>
+    [ComImport]
+    [Guid("F7D148FD-90C8-11D5-9C55-00E0292B32C3")]
+    [CoClass(typeof(DataLoggerClass))]
+    public interface DataLogger : IDataLogger, _IDataLoggerEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// The .NET events of _IDataLoggerEvents; the runtime routes += and -= to the event provider.
+    /// </summary>
+    [ComEventInterface(typeof(_IDataLoggerEvents), typeof(_IDataLoggerEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface _IDataLoggerEvents_Event
+    {
+        event _IDataLoggerEvents_onClockCompleteEventHandler onClockComplete;
+        event _IDataLoggerEvents_onLoggerConnectFailureEventHandler onLoggerConnectFailure;
+        event _IDataLoggerEvents_onLoggerConnectStartedEventHandler onLoggerConnectStarted;
+        event _IDataLoggerEvents_onProgramReceiveCompleteEventHandler onProgramReceiveComplete;
+        event _IDataLoggerEvents_onProgramReceiveProgressEventHandler onProgramReceiveProgress;
+        event _IDataLoggerEvents_onProgramSendCompleteEventHandler onProgramSendComplete;
+        event _IDataLoggerEvents_onProgramSendProgressEventHandler onProgramSendProgress;
+        event _IDataLoggerEvents_onServerConnectFailureEventHandler onServerConnectFailure;
+        event _IDataLoggerEvents_onServerConnectStartedEventHandler onServerConnectStarted;
+        event _IDataLoggerEvents_onProgramSentEventHandler onProgramSent;
+        event _IDataLoggerEvents_onProgramCompiledEventHandler onProgramCompiled;
+        event _IDataLoggerEvents_onManualPollCompleteEventHandler onManualPollComplete;
+        event _IDataLoggerEvents_onSelectiveManualPollCompleteEventHandler onSelectiveManualPollComplete;
     }
 
     #endregion
