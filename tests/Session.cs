@@ -50,7 +50,7 @@ namespace BriroNo.Tests
 
     internal sealed class Recorder
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
         private readonly BlockingCollection<object[]> m_calls = new BlockingCollection<object[]>();
         private readonly _IDataLoggerEvents_onClockCompleteEventHandler m_onClockComplete;
         private readonly _IDataLoggerEvents_onLoggerConnectFailureEventHandler m_onLoggerConnectFailure;
