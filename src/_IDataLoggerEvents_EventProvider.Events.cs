@@ -1,6 +1,7 @@
 /*
  * The part of the event provider that the runtime needs beside the add_ and remove_ methods: the
- * events of _IDataLoggerEvents_Event routed to them, and the Finalize that Dispose runs.
+ * events of _IDataLoggerEvents_Event routed to them, and the release that Dispose and the
+ * finalizer run.
  */
 namespace BriroNo
 {
@@ -88,12 +89,10 @@ namespace BriroNo
 
         /// <summary>
         /// Unadvises every sink still in the list by its cookie and releases the connection point,
-        /// under the same lock as the add and remove methods. Being the finalizer's work, it
+        /// under the same lock as the add and remove methods. Being the finalizer's work too, it
         /// swallows any failure.
         /// </summary>
-#pragma warning disable CS0465
-        public void Finalize()
-#pragma warning restore CS0465
+        private void ReleaseConnectionPoint()
         {
             bool lockTaken = false;
             try
@@ -120,6 +119,11 @@ namespace BriroNo
                     System.Threading.Monitor.Exit(this);
                 }
             }
+        }
+
+        ~_IDataLoggerEvents_EventProvider()
+        {
+            ReleaseConnectionPoint();
         }
     }
 }

@@ -1016,12 +1016,12 @@ namespace BriroNo
         }
 
         /// <summary>
-        /// Runs Finalize directly, then GC.SuppressFinalize tells the runtime not to finalize this
-        /// object again later.
+        /// Runs the finalizer's release directly, then GC.SuppressFinalize tells the runtime not to
+        /// finalize this object again later.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            ReleaseConnectionPoint();
             System.GC.SuppressFinalize(this);
         }
     }

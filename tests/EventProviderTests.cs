@@ -3,6 +3,8 @@
  */
 namespace BriroNo.Tests
 {
+    using System;
+    using System.Runtime.CompilerServices;
     using System.Threading;
     using Xunit;
 
@@ -66,6 +68,27 @@ namespace BriroNo.Tests
             session.Server.serverConnect();
             probe.Next("onServerConnectStarted");
             Assert.Equal(0, session.Recorder.Count);
+        }
+
+        [Fact]
+        public void FinalizerUnadvisesWhatDisposeDidNot()
+        {
+            Stubs.DataLoggerStandIn server = new Stubs.DataLoggerStandIn("localhost", new string[0], default);
+            int calls = 0;
+            AddAndDrop(server, () => Interlocked.Increment(ref calls));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Recorder probe = new Recorder();
+            probe.Subscribe(Session.CreateEvents(server));
+            server.serverConnect();
+            probe.Next("onServerConnectStarted");
+            Assert.Equal(0, calls);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void AddAndDrop(object server, _IDataLoggerEvents_onServerConnectStartedEventHandler handler)
+        {
+            Session.CreateEvents(server).onServerConnectStarted += handler;
         }
     }
 }
