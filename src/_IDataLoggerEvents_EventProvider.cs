@@ -43,11 +43,11 @@ namespace BriroNo
             IConnectionPoint tmpConnectionPoint = null;
             // Identifier of the outgoing event interface whose connection point is wanted.
             // FindConnectionPoint takes it by ref to match the COM signature.
-            Guid CLSID__IDataLoggerEvents = new Guid(0xf7d148fe, 0x90c8, 0x11d5, 0x9c, 0x55, 0x00, 0xe0, 0x29, 0x2b, 0x32, 0xc3);
+            Guid eventInterfaceId = typeof(_IDataLoggerEvents).GUID;
             // A failing HRESULT from this call surfaces as an exception, so m_ConnectionPoint
             // stays null and the next add retries the lookup.
-            m_ConnectionPointContainer.FindConnectionPoint(ref CLSID__IDataLoggerEvents, out tmpConnectionPoint);
-            m_ConnectionPoint = (IConnectionPoint) tmpConnectionPoint;
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventInterfaceId, out tmpConnectionPoint);
+            m_ConnectionPoint = tmpConnectionPoint;
             // The list is only created here, together with a new connection point, so every cookie
             // it holds was issued by the current m_ConnectionPoint.
             m_aEventSinkHelpers = new ArrayList();
