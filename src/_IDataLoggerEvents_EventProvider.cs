@@ -72,11 +72,9 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
                 // Advise hands the sink to the COM object and returns a cookie, which is the only
                 // key remove can later use to unadvise this sink.
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onClockCompleteDelegate = h;
                 // If Advise throws, the helper never reaches the list, so no remove call will try
                 // to unadvise it.
@@ -167,11 +165,9 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 // The helper holds both the cookie and the delegate before it enters the list,
                 // which is all that remove needs to find and unadvise it.
-                helper.m_dwCookie = cookie;
                 helper.m_onLoggerConnectFailureDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -242,9 +238,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onLoggerConnectStartedDelegate = h;
                 // List order matters only to remove, which unadvises the earliest matching sink
                 // first.
@@ -320,9 +314,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramReceiveCompleteDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -392,9 +384,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramReceiveProgressDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -464,9 +454,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramSendCompleteDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -534,9 +522,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramSendProgressDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -606,9 +592,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onServerConnectFailureDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -675,9 +659,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onServerConnectStartedDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -743,9 +725,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramSentDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -813,9 +793,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onProgramCompiledDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -881,9 +859,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onManualPollCompleteDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
@@ -951,9 +927,7 @@ namespace BriroNo
                     Init();
                 }
                 _IDataLoggerEvents_SinkHelper helper = new _IDataLoggerEvents_SinkHelper();
-                int cookie;
-                m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_onSelectiveManualPollCompleteDelegate = h;
                 m_aEventSinkHelpers.Add(helper);
             }
