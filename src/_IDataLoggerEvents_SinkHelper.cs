@@ -39,22 +39,22 @@ namespace BriroNo
       /// </summary>
       public int m_dwCookie;
 
-      public void onClockComplete(bool a, clock_outcome_type b, System.DateTime c)
+      public void onClockComplete(bool successful, clock_outcome_type response_code, System.DateTime current_date)
       {
          // A null field means no handler is registered, so the call just returns; every method
          // below follows this same check-then-invoke pattern.
          if (null != m_onClockCompleteDelegate)
          {
-            m_onClockCompleteDelegate(a, b, c);
+            m_onClockCompleteDelegate(successful, response_code, current_date);
          }
          return;
       }
 
-      public void onLoggerConnectFailure(logger_failure_type a)
+      public void onLoggerConnectFailure(logger_failure_type fail_code)
       {
          if (null != m_onLoggerConnectFailureDelegate)
          {
-            m_onLoggerConnectFailureDelegate(a);
+            m_onLoggerConnectFailureDelegate(fail_code);
          }
          return;
       }
@@ -68,11 +68,11 @@ namespace BriroNo
          return;
       }
 
-      public void onProgramReceiveComplete(bool a, prog_receive_outcome_type b)
+      public void onProgramReceiveComplete(bool successful, prog_receive_outcome_type response_code)
       {
          if (null != m_onProgramReceiveCompleteDelegate)
          {
-            m_onProgramReceiveCompleteDelegate(a, b);
+            m_onProgramReceiveCompleteDelegate(successful, response_code);
          }
          return;
       }
@@ -80,11 +80,11 @@ namespace BriroNo
       /// <summary>
       /// The progress value is passed on as received, with no range check or scaling here.
       /// </summary>
-      public void onProgramReceiveProgress(int a)
+      public void onProgramReceiveProgress(int received_bytes)
       {
          if (null != m_onProgramReceiveProgressDelegate)
          {
-            m_onProgramReceiveProgressDelegate(a);
+            m_onProgramReceiveProgressDelegate(received_bytes);
          }
          return;
       }
@@ -93,11 +93,11 @@ namespace BriroNo
       /// The string argument is forwarded as is, including null, so the handler must cope with
       /// whatever the event source supplies.
       /// </summary>
-      public void onProgramSendComplete(bool a, prog_send_outcome_type b, string c)
+      public void onProgramSendComplete(bool successful, prog_send_outcome_type response_code, string compile_result)
       {
          if (null != m_onProgramSendCompleteDelegate)
          {
-            m_onProgramSendCompleteDelegate(a, b, c);
+            m_onProgramSendCompleteDelegate(successful, response_code, compile_result);
          }
          return;
       }
@@ -106,20 +106,20 @@ namespace BriroNo
       /// Both integers are forwarded in their original order; the handler alone decides what they
       /// mean.
       /// </summary>
-      public void onProgramSendProgress(int a, int b)
+      public void onProgramSendProgress(int sent_bytes, int total_bytes)
       {
          if (null != m_onProgramSendProgressDelegate)
          {
-            m_onProgramSendProgressDelegate(a, b);
+            m_onProgramSendProgressDelegate(sent_bytes, total_bytes);
          }
          return;
       }
 
-      public void onServerConnectFailure(server_failure_type a)
+      public void onServerConnectFailure(server_failure_type failure_code)
       {
          if (null != m_onServerConnectFailureDelegate)
          {
-            m_onServerConnectFailureDelegate(a);
+            m_onServerConnectFailureDelegate(failure_code);
          }
          return;
       }
@@ -151,20 +151,20 @@ namespace BriroNo
          return;
       }
 
-      public void onManualPollComplete(bool a, manual_poll_outcome_type b)
+      public void onManualPollComplete(bool successful, manual_poll_outcome_type response_code)
       {
          if (null != m_onManualPollCompleteDelegate)
          {
-            m_onManualPollCompleteDelegate(a, b);
+            m_onManualPollCompleteDelegate(successful, response_code);
          }
          return;
       }
 
-      public void onSelectiveManualPollComplete(bool a, selective_manual_poll_outcome_type b)
+      public void onSelectiveManualPollComplete(bool successful, selective_manual_poll_outcome_type response_code)
       {
          if (null != m_onSelectiveManualPollCompleteDelegate)
          {
-            m_onSelectiveManualPollCompleteDelegate(a, b);
+            m_onSelectiveManualPollCompleteDelegate(successful, response_code);
          }
          return;
       }
